@@ -1,0 +1,6 @@
+namespace JaldaDex.mobileIdentity.library
+{
+    public class DataProvider
+    {
+    }
+}
