@@ -65,12 +65,12 @@ namespace JaldaDex.mobileIdentity.form
 
 					if (mobileIdentityFileTracker != null)
 					{
-						// Pending changes are saved before the file is marked closed.
-						if (mobileIdentityFileTracker.IoState == FileIoState.eqModified)
+						// Pending changes are saved, then the file must be read again with the next password.
+						if (mobileIdentityFileTracker.IoState == FileIoState.NotSaved)
 						{
 							mobileIdentityFileTracker.PerformAction();
 						}
-						mobileIdentityFileTracker.IoState = FileIoState.eqClosed;
+						mobileIdentityFileTracker.IoState = FileIoState.Open;
 					}
 				}
 				else

@@ -25,9 +25,10 @@ namespace JaldaDex.mobileIdentity.form
             FilePath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), "mobileIdentity.config");
             if (Environment.OSVersion.Platform != PlatformID.WinCE)
             {
-                // CodeBase is a URI, so the directory name keeps a "file:\" prefix that would make
-                // the path unusable on desktop Windows; on Windows CE the prefix is left in place.
-                FilePath = FilePath.Replace(@"file:\", "");
+                // CodeBase is a URI, so the directory name keeps a "file:\" prefix (on Windows) or a
+                // "file:" prefix (under Mono) that would make the path unusable; on Windows CE the
+                // prefix is left in place.
+                FilePath = FilePath.Replace(@"file:\", "").Replace("file:", "");
             }
 
             ApplicationPath = Path.GetDirectoryName(FilePath);

@@ -10,7 +10,7 @@ namespace JaldaDex.mobileIdentity.form
     /// <summary>
     /// Lists the entries of the document held by ApplicationGlobals.mobileIdentityFileTracker,
     /// filtered by one tag at a time. Every change reloads the file with SynchronizeFile, then
-    /// writes it back by setting SaveClose and calling PerformAction.
+    /// writes it back by setting NotSaved and calling PerformAction.
     /// </summary>
     public class formBrowser : System.Windows.Forms.Form
     {
@@ -274,7 +274,7 @@ namespace JaldaDex.mobileIdentity.form
             frmEditor.ShowDialog();
 
             // The file is written back after every edit dialog, whatever the dialog's result.
-            ApplicationGlobals.mobileIdentityFileTracker.IoState=FileIoState.SaveClose;
+            ApplicationGlobals.mobileIdentityFileTracker.IoState=FileIoState.NotSaved;
             ApplicationGlobals.mobileIdentityFileTracker.PerformAction();
             this.InitControlData();
             this.PopulateList(this.CheckedFilterName);
@@ -301,9 +301,9 @@ namespace JaldaDex.mobileIdentity.form
             formViewer frmViewer = new formViewer((mobileIdentityEntry) this.listViewItems.Items[this.listViewItems.SelectedIndices[0]].Tag);
             frmViewer.ShowDialog();
             //Update only if file not closed from DB adaptive timeout.
-            if (ApplicationGlobals.mobileIdentityFileTracker.IoState == FileIoState.Dirty)
+            if (ApplicationGlobals.mobileIdentityFileTracker.IoState == FileIoState.NotSaved)
             {
-                ApplicationGlobals.mobileIdentityFileTracker.IoState=FileIoState.SaveClose;
+                ApplicationGlobals.mobileIdentityFileTracker.IoState=FileIoState.NotSaved;
                 // Sorting before the save keeps the stored order and the refreshed list in the
                 // same order.
                 ApplicationGlobals.mobileIdentityFileTracker.Document.mobileIdentityEntries.Sort();
@@ -318,7 +318,7 @@ namespace JaldaDex.mobileIdentity.form
 
         private void formBrowser_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.Read; //switch to read-only
+            ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.Open; //switch to read-only
             ApplicationGlobals.BrowserForm = null;
         }
 
@@ -357,7 +357,7 @@ namespace JaldaDex.mobileIdentity.form
                     ApplicationGlobals.mobileIdentityFileTracker.Document.mobileIdentityEntries.Remove(
                         (mobileIdentityEntry) this.listViewItems.Items[this.listViewItems.SelectedIndices[0]].Tag);
 
-                    ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.SaveClose;
+                    ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.NotSaved;
                     ApplicationGlobals.mobileIdentityFileTracker.PerformAction();
                     this.PopulateList(this.CheckedFilterName);
                 
@@ -392,10 +392,10 @@ namespace JaldaDex.mobileIdentity.form
             newMobileIdentityEntry.Title = "New Entry";
             newMobileIdentityEntry.Description = "";
             
-            // The result is ignored here. The SaveClose state is set before the editor opens.
+            // The result is ignored here. The NotSaved state is set before the editor opens.
             ApplicationGlobals.mobileIdentityFileTracker.SynchronizeFile();
 
-            ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.SaveClose;
+            ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.NotSaved;
 
             if (ApplicationGlobals.mobileIdentityFileTracker.Document.mobileIdentityEntries == null)
             {

@@ -46,7 +46,7 @@ namespace JaldaDex.mobileIdentity.form
             }
 
             // Reuses the last file only if it still exists. Nothing is read yet; the tracker just
-            // holds the file name in Read state until a password is given. If the file is missing,
+            // holds the file name in Open state until a password is given. If the file is missing,
             // the tracker keeps whatever value it already had.
             if (mobileIdentityConfigManager.Configuration.LastFileName != null)
             {
@@ -54,7 +54,7 @@ namespace JaldaDex.mobileIdentity.form
                 {
                     labelFileName.Text = Path.GetFileName (mobileIdentityConfigManager.Configuration.LastFileName);
                     ApplicationGlobals.mobileIdentityFileTracker = new FileTracker(new XmlProvider());
-                    ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.Read;
+                    ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.Open;
                     ApplicationGlobals.mobileIdentityFileTracker.FileName = mobileIdentityConfigManager.Configuration.LastFileName;
                 }
             }
@@ -258,7 +258,7 @@ namespace JaldaDex.mobileIdentity.form
                     // Each selection replaces the tracker, dropping any previously loaded document
                     // and pass key.
                     ApplicationGlobals.mobileIdentityFileTracker = new FileTracker(new XmlProvider());
-                    ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.Read;
+                    ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.Open;
                     ApplicationGlobals.mobileIdentityFileTracker.FileName = dlg.FileName;
                 }
             }
@@ -267,20 +267,7 @@ namespace JaldaDex.mobileIdentity.form
             {
                 // Desktop Windows, etc use the System.Windows.Forms OpenFileDialog
                 System.Windows.Forms.OpenFileDialog dlg = new System.Windows.Forms.OpenFileDialog();
-
-                // For any other setting, InitialDirectory keeps the dialog's default.
-                switch (mobileIdentityConfigManager.Configuration.DefaultFolder)
-                {
-                    case DefaultFolderType.Default :
-                        dlg.InitialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-                        break;
-                    case DefaultFolderType.Application :
-                        dlg.InitialDirectory = mobileIdentityConfigManager.ApplicationPath;
-                        break;
-                    case DefaultFolderType.Custom :
-                        dlg.InitialDirectory = mobileIdentityConfigManager.Configuration.DefaultFolderPath;
-                        break;
-                }
+                dlg.InitialDirectory = DefaultFolder();
 
                 dlg.Filter = "mobileIdentity files|*.mobileIdentity";
                 dlg.FilterIndex = 1;
@@ -290,9 +277,27 @@ namespace JaldaDex.mobileIdentity.form
                     labelFileName.Text = Path.GetFileName (dlg.FileName);
 
                     ApplicationGlobals.mobileIdentityFileTracker = new FileTracker(new XmlProvider());
-                    ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.Read;
+                    ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.Open;
                     ApplicationGlobals.mobileIdentityFileTracker.FileName = dlg.FileName;
                 }
+            }
+
+            /// <summary>
+            /// The folder that the Options setting names; mobileIdentityNew creates files there too.
+            /// </summary>
+            internal static string DefaultFolder()
+            {
+                // For any other setting the result is null, and a dialog keeps its default folder.
+                switch (mobileIdentityConfigManager.Configuration.DefaultFolder)
+                {
+                    case DefaultFolderType.Default :
+                        return System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+                    case DefaultFolderType.Application :
+                        return mobileIdentityConfigManager.ApplicationPath;
+                    case DefaultFolderType.Custom :
+                        return mobileIdentityConfigManager.Configuration.DefaultFolderPath;
+                }
+                return null;
             }
         #endregion
          
@@ -303,8 +308,10 @@ namespace JaldaDex.mobileIdentity.form
             mobileIdentityNew frmNew = new mobileIdentityNew();
             frmNew.ShowDialog();
 
-            // Shows whichever file the tracker holds after the dialog closes.
-            labelFileName.Text = Path.GetFileName(ApplicationGlobals.mobileIdentityFileTracker.FileName);
+            // Shows whichever file the tracker holds after the dialog closes; after a Cancel on a
+            // first start there is none.
+            if (ApplicationGlobals.mobileIdentityFileTracker != null)
+                labelFileName.Text = Path.GetFileName(ApplicationGlobals.mobileIdentityFileTracker.FileName);
             this.BringToFront();
             this.Show();
             this.Focus();
@@ -335,7 +342,7 @@ namespace JaldaDex.mobileIdentity.form
             }
             
             // The pass key must be set before PerformAction, which reads the file while the state
-            // is Read.
+            // is Open.
             ApplicationGlobals.mobileIdentityFileTracker.PassKey = this.textBoxPassword.Text;
 
             // Kept so that a failed open puts the tracker back in its previous state.
