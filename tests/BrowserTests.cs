@@ -48,7 +48,7 @@ namespace JaldaDex.mobileIdentity.Tests
         }
 
         [Fact]
-        public void NewSavesTheEditedEntrySortedAndADemoStopsAtFive()
+        public void NewSavesTheEditedEntrySortedIntoTheFileOnDiskAndADemoStopsAtFive()
         {
             FileTracker tracker = Ui.OpenFile(Ui.Entry("Zoo"));
             formBrowser browser = Browser();
@@ -63,7 +63,22 @@ namespace JaldaDex.mobileIdentity.Tests
             Assert.Equal(new[] { "Atlas", "Zoo" }, Ui.TitlesOnDisk(tracker.FileName, "pw"));
             Assert.Equal(new[] { "Atlas", "Zoo" }, Listed(browser));
 
-            tracker.Document.mobileIdentityEntries.AddRange(new[] { Ui.Entry("B"), Ui.Entry("C"), Ui.Entry("D") });
+            // Another program writes the file, here with no entry list, while the editor is open.
+            Ui.OnDialog<formEditor>(editor =>
+            {
+                FileTracker other = Ui.Tracker(tracker.FileName, "pw", FileIoState.Open);
+                other.PerformAction();
+                other.Document.mobileIdentityEntries = null;
+                other.IoState = FileIoState.NotSaved;
+                other.PerformAction();
+                File.SetLastWriteTime(tracker.FileName, DateTime.Now.AddMinutes(1));
+                Ui.Type(editor, "textBoxTitle", "Bus");
+                Ui.Click(editor, "menuItemDone");
+            });
+            Ui.Click(browser, "menuItemNewEntry");
+            Assert.Equal(new[] { "Bus" }, Ui.TitlesOnDisk(tracker.FileName, "pw"));
+
+            tracker.Document.mobileIdentityEntries.AddRange(new[] { Ui.Entry("B"), Ui.Entry("C"), Ui.Entry("D"), Ui.Entry("E") });
             Func<string> message = Ui.AnswerMessageBox("OK");
             Ui.Click(browser, "menuItemNewEntry");
             Assert.Equal("Please purchase the full version for unlimited entries.", message());

@@ -70,7 +70,7 @@ namespace JaldaDex.mobileIdentity.form
 				g.DrawString(this.label.Text, text_font, sb, 1, 1);
 				
 				// Releasing resources
-				g.Dispose();
+				sb.Dispose();
 			}
 		}
 	}

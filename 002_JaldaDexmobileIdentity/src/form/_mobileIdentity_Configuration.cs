@@ -56,10 +56,15 @@ namespace JaldaDex.mobileIdentity.form
             ReaderSettings.XmlResolver = null;
             XmlReader Reader = XmlReader.Create(FSContainer, ReaderSettings);
 
-            Configuration = (mobileIdentityConfig)XMLSerialize.Deserialize(Reader);
-
-            Reader.Close();
-            FSContainer.Close();
+            try
+            {
+                Configuration = (mobileIdentityConfig)XMLSerialize.Deserialize(Reader);
+            }
+            finally
+            {
+                Reader.Close();
+                FSContainer.Close();
+            }
         }
 
         public static void Save()

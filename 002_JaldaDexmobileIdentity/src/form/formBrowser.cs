@@ -392,7 +392,16 @@ namespace JaldaDex.mobileIdentity.form
             newMobileIdentityEntry.Title = "New Entry";
             newMobileIdentityEntry.Description = "";
             
-            // The result is ignored here. The NotSaved state is set before the editor opens.
+            // The result is ignored here.
+            ApplicationGlobals.mobileIdentityFileTracker.SynchronizeFile();
+
+            formEditor frmEditor = new formEditor(newMobileIdentityEntry);
+            frmEditor.ShowDialog();
+
+            
+            // The file is reloaded again after the dialog, in case it changed while the editor was
+            // open, so NotSaved is set only now. The new entry is always added, whatever the
+            // editor's result.
             ApplicationGlobals.mobileIdentityFileTracker.SynchronizeFile();
 
             ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.NotSaved;
@@ -402,14 +411,6 @@ namespace JaldaDex.mobileIdentity.form
                 // A new file may have no entry list. Creating one here lets the Add below succeed.
                 ApplicationGlobals.mobileIdentityFileTracker.Document.mobileIdentityEntries = new List<mobileIdentityEntry>();
             }
-
-            formEditor frmEditor = new formEditor(newMobileIdentityEntry);
-            frmEditor.ShowDialog();
-
-            
-            // The file is reloaded again after the dialog, in case it changed while the editor was
-            // open. The new entry is always added, whatever the editor's result.
-            ApplicationGlobals.mobileIdentityFileTracker.SynchronizeFile();
             ApplicationGlobals.mobileIdentityFileTracker.Document.mobileIdentityEntries.Add(newMobileIdentityEntry);
             ApplicationGlobals.mobileIdentityFileTracker.Document.mobileIdentityEntries.Sort();
             ApplicationGlobals.mobileIdentityFileTracker.PerformAction();
@@ -429,8 +430,8 @@ namespace JaldaDex.mobileIdentity.form
         private void menuItemFilterSelect_Click(object sender, System.EventArgs e)
         {
             System.Windows.Forms.MenuItem menuItem = (System.Windows.Forms.MenuItem)sender;
-            menuItem.Checked = true;
             this.CheckedFilter.Checked = false;
+            menuItem.Checked = true;
             this.CheckedFilter = menuItem;
 
             // The name, not the item, is what lets InitControlData find the matching tag again

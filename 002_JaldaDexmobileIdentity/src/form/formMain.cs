@@ -280,6 +280,7 @@ namespace JaldaDex.mobileIdentity.form
                     ApplicationGlobals.mobileIdentityFileTracker.IoState = FileIoState.Open;
                     ApplicationGlobals.mobileIdentityFileTracker.FileName = dlg.FileName;
                 }
+                dlg.Dispose();
             }
 
             /// <summary>
@@ -369,6 +370,7 @@ namespace JaldaDex.mobileIdentity.form
                 this.textBoxPassword.Text = "";
                 ApplicationGlobals.initTimer();
                 frmBrowser.ShowDialog();
+                frmBrowser.Dispose();
 
                 if (System.Environment.OSVersion.Platform != PlatformID.WinCE) 
                 {
