@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Windows.Forms;
 using JaldaDex.mobileIdentity.form;
 using JaldaDex.mobileIdentity.library;
@@ -66,12 +65,7 @@ namespace JaldaDex.mobileIdentity.Tests
             // Another program writes the file, here with no entry list, while the editor is open.
             Ui.OnDialog<formEditor>(editor =>
             {
-                FileTracker other = Ui.Tracker(tracker.FileName, "pw", FileIoState.Open);
-                other.PerformAction();
-                other.Document.mobileIdentityEntries = null;
-                other.IoState = FileIoState.NotSaved;
-                other.PerformAction();
-                File.SetLastWriteTime(tracker.FileName, DateTime.Now.AddMinutes(1));
+                Ui.ChangeOnDisk(tracker.FileName, document => document.mobileIdentityEntries = null);
                 Ui.Type(editor, "textBoxTitle", "Bus");
                 Ui.Click(editor, "menuItemDone");
             });
@@ -100,12 +94,7 @@ namespace JaldaDex.mobileIdentity.Tests
             Ui.Click(browser, "menuItemEdit");
             Assert.Equal(new[] { "Visa" }, Ui.TitlesOnDisk(tracker.FileName, "pw"));
 
-            FileTracker other = Ui.Tracker(tracker.FileName, "pw", FileIoState.Open);
-            other.PerformAction();
-            other.Document.mobileIdentityEntries[0].Title = "Theirs";
-            other.IoState = FileIoState.NotSaved;
-            other.PerformAction();
-            File.SetLastWriteTime(tracker.FileName, DateTime.Now.AddMinutes(1));
+            Ui.ChangeOnDisk(tracker.FileName, document => document.mobileIdentityEntries[0].Title = "Theirs");
             Select(browser, 0);
             Func<string> message = Ui.AnswerMessageBox("OK");
             Ui.Click(browser, "menuItemEdit");

@@ -119,6 +119,17 @@ namespace JaldaDex.mobileIdentity.Tests
             return ApplicationGlobals.mobileIdentityFileTracker;
         }
 
+        /// <summary>Another program changes the file on disk, saved with "pw" and a newer write time.</summary>
+        public static void ChangeOnDisk(string file, Action<mobileIdentityDocument> change)
+        {
+            FileTracker other = Tracker(file, "pw", FileIoState.Open);
+            other.PerformAction();
+            change(other.Document);
+            other.IoState = FileIoState.NotSaved;
+            other.PerformAction();
+            File.SetLastWriteTime(file, DateTime.Now.AddMinutes(1));
+        }
+
         /// <summary>The titles in the file on disk, read with this password.</summary>
         public static List<string> TitlesOnDisk(string file, string password)
         {
