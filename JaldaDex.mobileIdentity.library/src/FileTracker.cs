@@ -80,7 +80,7 @@ namespace JaldaDex.mobileIdentity.library
                     {
                         Document = IoProvider.Open(FileName, KeyHash);
                     }
-                    catch (Exception KeyHashExcpetion)
+                    catch (Exception KeyHashException)
                     {
                         try
                         {
@@ -88,7 +88,7 @@ namespace JaldaDex.mobileIdentity.library
                         }
                         catch (Exception)
                         {
-                            throw KeyHashExcpetion;
+                            throw KeyHashException;
                         }
                     }
                     LastFileWriteTime = File.GetLastWriteTime(FileName);

@@ -57,10 +57,7 @@ namespace JaldaDex.mobileIdentity.library
                 ICryptoTransform Encryptor = myRijndael.CreateEncryptor();
                 CryptoStream Encrypt = new CryptoStream(fsObj, Encryptor, CryptoStreamMode.Write);
 
-                XmlSerializer mySerializer = null;
-                XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
-                ns.Add("", "JaldaDex.mobileIdentity");
-                mySerializer = new XmlSerializer(typeof(mobileIdentityDocument));
+                XmlSerializer mySerializer = new XmlSerializer(typeof(mobileIdentityDocument));
                 mySerializer.Serialize(Encrypt, miDocument);
 
                 Encrypt.FlushFinalBlock();

@@ -72,12 +72,7 @@ namespace JaldaDex.mobileIdentity.form
             // File.Create truncates any existing file, so an exception during Serialize leaves the
             // settings file partly written or empty.
             FileStream FSContainer = File.Create(FilePath);
-            XmlSerializer XMLSerialize = null;
-
-            XmlSerializerNamespaces NamespaceDump = new XmlSerializerNamespaces();
-            NamespaceDump.Add("", "JaldaDex.mobileIdentity");
-
-            XMLSerialize = new XmlSerializer(typeof(mobileIdentityConfig));
+            XmlSerializer XMLSerialize = new XmlSerializer(typeof(mobileIdentityConfig));
             XMLSerialize.Serialize(FSContainer, Configuration);
             FSContainer.Close();
         }

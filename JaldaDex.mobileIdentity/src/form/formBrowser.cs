@@ -389,7 +389,7 @@ namespace JaldaDex.mobileIdentity.form
                 }
             }
             mobileIdentityEntry newMobileIdentityEntry = new mobileIdentityEntry();
-            newMobileIdentityEntry.Title = "New Entry";
+            newMobileIdentityEntry.Title = mobileIdentityEntry.DEFAULT_TITLE;
             newMobileIdentityEntry.Description = "";
             
             // The result is ignored here.
